@@ -29,7 +29,7 @@ public static class Program
             roomManager.spawnRooms = true;
             roomManager.amountToLoop = rooms;
         }
-        managers.AddComponent<MatManagerScript>();
+        managers.AddComponent<MapManagerScript>();
         Object.Instantiate(managers, new Vector3(), Quaternion.identity);
     }
 
@@ -47,7 +47,7 @@ public static class Program
             {
                 break;
             }
-            Object.FindObjectOfType<MatManagerScript>().RestartScene();
+            Object.FindObjectOfType<MapManagerScript>().RestartScene();
         }
     }
 }

@@ -90,7 +90,7 @@ public class JobTests
         Load(0, 1);
         Engine.Play(1);
         RoomScript old = Object.FindObjectOfType<RoomScript>();
-        Object.FindObjectOfType<MatManagerScript>().RestartScene();
+        Object.FindObjectOfType<MapManagerScript>().RestartScene();
         Engine.Play(1);
         RoomScript room = Assert.Single(Rooms());
         Assert.NotSame(old, room);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class MatManagerScript : MonoBehaviour
+public class MapManagerScript : MonoBehaviour
 {
     void Start()
     {
