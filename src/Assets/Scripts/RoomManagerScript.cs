@@ -8,10 +8,10 @@ public class RoomManagerScript : MonoBehaviour
     public int roomSize;
     public GameObject roomPrefab;
 
-    const int matTopX = 13;
-    const int matBottomX = -13;
-    const int matTopY = 11;
-    const int matBottomY = -11;
+    const int mapTopX = 13;
+    const int mapBottomX = -13;
+    const int mapTopY = 11;
+    const int mapBottomY = -11;
     public List<Vector4> horizontalConnect = new List<Vector4>();
 
     public int amountToLoop = 50; // 50 for shitroom
@@ -23,8 +23,8 @@ public class RoomManagerScript : MonoBehaviour
     public int largestRoomSize = 6; // 6
     void Start()
     {
-        int randX = Random.Range(matTopX+ 3, matTopY + 10);
-        int randY = Random.Range(matBottomY - 5, matBottomY);
+        int randX = Random.Range(mapTopX+ 3, mapTopY + 10);
+        int randY = Random.Range(mapBottomY - 5, mapBottomY);
         roomSpawnPoint.x = randX/2;
         roomSpawnPoint.y = randY/2;
         roomSize = Random.Range(4, 6);
@@ -64,7 +64,7 @@ public class RoomManagerScript : MonoBehaviour
         for (int i = 0; i < amountToLoop; i++)
         {
             roomSize = Random.Range(3, 9);
-            roomSpawnPoint = new Vector2(Random.Range(matBottomX +3, matTopY), Random.Range(matBottomY +3 , matTopY - 2));
+            roomSpawnPoint = new Vector2(Random.Range(mapBottomX +3, mapTopY), Random.Range(mapBottomY +3 , mapTopY - 2));
             StartCoroutine("SpawnRoom");
             yield return new WaitForSeconds(0.02f);
         }
