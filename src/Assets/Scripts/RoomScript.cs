@@ -113,53 +113,53 @@ public class RoomScript : MonoBehaviour
 
             }
 
-            int thisRoomSize = (int)roomsToCompare[index].GetComponent<RoomScript>().size;
-            int closestRoomSize = (int)size;
+            int closestRoomSize = (int)roomsToCompare[index].GetComponent<RoomScript>().size;
+            int thisRoomSize = (int)size;
             int xBig = (int)Mathf.Max(roomsToCompare[index].transform.position.x, transform.position.x);
             int xSmall = (int)Mathf.Min(roomsToCompare[index].transform.position.x, transform.position.x);
 
 
-            connectionPoss = new Vector4(xSmall, xBig, closestRoomSize, thisRoomSize);
-            connectionPoss2 = new Vector4(xSmall, xBig, thisRoomSize,closestRoomSize);
+            connectionPoss = new Vector4(xSmall, xBig, thisRoomSize, closestRoomSize);
+            connectionPoss2 = new Vector4(xSmall, xBig, closestRoomSize,thisRoomSize);
             if (!rmS.horizontalConnect.Contains(connectionPoss) && !rmS.horizontalConnect.Contains(connectionPoss2))
             {
-                RoomScript newObj = roomsToCompare[index].GetComponent<RoomScript>();
+                RoomScript closestRoom = roomsToCompare[index].GetComponent<RoomScript>();
 
                 int yBig = (int)Mathf.Min(
-                    roomsToCompare[index].transform.position.y + newObj.size / 2,
+                    roomsToCompare[index].transform.position.y + closestRoom.size / 2,
                     transform.position.y + size/2
                     );
                 int yLittle = (int)Mathf.Max(
-                    roomsToCompare[index].transform.position.y - newObj.size / 2,
+                    roomsToCompare[index].transform.position.y - closestRoom.size / 2,
                     transform.position.y - size / 2
                     );
                 if (yBig> yLittle)
                 {
-                    GameObject objRef;
+                    GameObject hallway;
                     float yRandom;
                     Vector3 spawn;
                     Vector2 fromPos;
                     Vector2 toPos;
-                    if (transform.position.x < newObj.transform.position.x)
+                    if (transform.position.x < closestRoom.transform.position.x)
                     {
                         yRandom = Mathf.RoundToInt(Random.Range(yLittle, yBig)) + 0.5f;
                         spawn = new Vector3(0, yRandom);
-                        objRef = Instantiate(hallwayPref, spawn, Quaternion.identity);
+                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
                         fromPos = new Vector2(transform.position.x + (size / 2), yRandom);
-                        toPos = new Vector2(newObj.transform.position.x - (newObj.size / 2), yRandom);
+                        toPos = new Vector2(closestRoom.transform.position.x - (closestRoom.size / 2), yRandom);
                         name = name + "Hey";
                     }
                     else
                     {
                         yRandom = Mathf.RoundToInt(Random.Range(yLittle, yBig)) + 0.5f;
                         spawn = new Vector3(0, yRandom);
-                        objRef = Instantiate(hallwayPref, spawn, Quaternion.identity);
-                        fromPos = new Vector2(Mathf.CeilToInt(newObj.transform.position.x + (newObj.size / 2)), yRandom);
+                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
+                        fromPos = new Vector2(Mathf.CeilToInt(closestRoom.transform.position.x + (closestRoom.size / 2)), yRandom);
                         toPos = new Vector2(transform.position.x - (size / 2), yRandom);
                         name = name + "No Hey";
                     }
-                    objRef.GetComponent<HallwayScript>().startPos = fromPos;
-                    objRef.GetComponent<HallwayScript>().endPos = toPos;
+                    hallway.GetComponent<HallwayScript>().startPos = fromPos;
+                    hallway.GetComponent<HallwayScript>().endPos = toPos;
                     rmS.horizontalConnect.Add(connectionPoss);
                 }
 
