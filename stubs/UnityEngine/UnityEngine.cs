@@ -97,11 +97,6 @@ public static class Mathf
         return Math.Max(a, b);
     }
 
-    public static int RoundToInt(float f)
-    {
-        return (int)Math.Round(f);
-    }
-
     public static int CeilToInt(float f)
     {
         return (int)Math.Ceiling(f);

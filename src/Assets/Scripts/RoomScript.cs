@@ -95,9 +95,7 @@ public class RoomScript : MonoBehaviour
             if (col[i].tag != "WallObject") { roomsToCompare.Add(col[i]); }
         }
 
-        int length = roomsToCompare.Count - 1;
-
-        if (length > 0)
+        if (roomsToCompare.Count > 1)
         {
             float smallestXDif = 40;
             float xrange = 0;
@@ -137,23 +135,20 @@ public class RoomScript : MonoBehaviour
                 {
                     GameObject hallway;
                     float yRandom;
-                    Vector3 spawn;
                     Vector2 fromPos;
                     Vector2 toPos;
                     if (transform.position.x < closestRoom.transform.position.x)
                     {
-                        yRandom = Mathf.RoundToInt(Random.Range(yLittle, yBig)) + 0.5f;
-                        spawn = new Vector3(0, yRandom);
-                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
+                        yRandom = Random.Range(yLittle, yBig) + 0.5f;
+                        hallway = Instantiate(hallwayPref, new Vector3(0, yRandom), Quaternion.identity);
                         fromPos = new Vector2(transform.position.x + (size / 2), yRandom);
                         toPos = new Vector2(closestRoom.transform.position.x - (closestRoom.size / 2), yRandom);
                         name = name + "Hey";
                     }
                     else
                     {
-                        yRandom = Mathf.RoundToInt(Random.Range(yLittle, yBig)) + 0.5f;
-                        spawn = new Vector3(0, yRandom);
-                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
+                        yRandom = Random.Range(yLittle, yBig) + 0.5f;
+                        hallway = Instantiate(hallwayPref, new Vector3(0, yRandom), Quaternion.identity);
                         fromPos = new Vector2(Mathf.CeilToInt(closestRoom.transform.position.x + (closestRoom.size / 2)), yRandom);
                         toPos = new Vector2(transform.position.x - (size / 2), yRandom);
                         name = name + "No Hey";
