@@ -13,10 +13,10 @@ public class HallwayScript : MonoBehaviour
     {
         trans = GetComponent<Transform>();
 
-        float xEnd = (startPos.x + endPos.x) / 2 ;
-        float yEnd = (startPos.y + endPos.y) / 2;
+        float xMid = (startPos.x + endPos.x) / 2 ;
+        float yMid = (startPos.y + endPos.y) / 2;
 
-        trans.position = new Vector3(xEnd, yEnd, 0);
+        trans.position = new Vector3(xMid, yMid, 0);
 
         SpawnHorizontalHallwayWalls();
     }
