@@ -135,12 +135,14 @@ public class RoomScript : MonoBehaviour
                 {
                     GameObject hallway;
                     float yRandom;
+                    Vector3 spawn;
                     Vector2 fromPos;
                     Vector2 toPos;
                     if (transform.position.x < closestRoom.transform.position.x)
                     {
                         yRandom = Random.Range(yLittle, yBig) + 0.5f;
-                        hallway = Instantiate(hallwayPref, new Vector3(0, yRandom), Quaternion.identity);
+                        spawn = new Vector3(0, yRandom);
+                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
                         fromPos = new Vector2(transform.position.x + (size / 2), yRandom);
                         toPos = new Vector2(closestRoom.transform.position.x - (closestRoom.size / 2), yRandom);
                         name = name + "Hey";
@@ -148,7 +150,8 @@ public class RoomScript : MonoBehaviour
                     else
                     {
                         yRandom = Random.Range(yLittle, yBig) + 0.5f;
-                        hallway = Instantiate(hallwayPref, new Vector3(0, yRandom), Quaternion.identity);
+                        spawn = new Vector3(0, yRandom);
+                        hallway = Instantiate(hallwayPref, spawn, Quaternion.identity);
                         fromPos = new Vector2(Mathf.CeilToInt(closestRoom.transform.position.x + (closestRoom.size / 2)), yRandom);
                         toPos = new Vector2(transform.position.x - (size / 2), yRandom);
                         name = name + "No Hey";
